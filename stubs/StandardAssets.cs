@@ -3,8 +3,7 @@
 using UnityEngine;
 
 public class ColorCorrectionCurves : MonoBehaviour {
-	public AnimationCurve redChannel = Straight(), greenChannel = Straight(), blueChannel = Straight();
-	static AnimationCurve Straight() { return new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)); }
+	public AnimationCurve redChannel = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 	public void UpdateParameters() {}
 }
 

@@ -69,14 +69,10 @@ public class Example2Manager : MonoBehaviour {
 		}
 
 		Keyframe[] kR = c.redChannel.keys ;
-		Keyframe[] kB = c.blueChannel.keys ;
-		Keyframe[] kG = c.greenChannel.keys ;
 		kR[0].value= Mathf.Lerp(kR[0].value, _freqData[0], 0.1f);
 		kR[1].value= Mathf.Lerp(kR[1].value, _freqData[100], 0.1f);
 		
 		c.redChannel.keys = kR; 
-		c.blueChannel.keys = kB; 
-		c.greenChannel.keys = kG; 
 
 		c.UpdateParameters(); 
 	}
