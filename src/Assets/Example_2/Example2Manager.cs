@@ -14,7 +14,7 @@ public class Example2Manager : MonoBehaviour {
 	RenderTexture _pushMap; 
 	Texture2D _amountTex; 	
 
-	ColorCorrectionCurves c; 
+	ColorCorrectionCurves _colorCorrection; 
 	
 	public float[] _freqData=new float[256];
 	
@@ -29,7 +29,7 @@ public class Example2Manager : MonoBehaviour {
 
 	void Start () {
 		
-		c = GetComponent<ColorCorrectionCurves>(); 
+		_colorCorrection = GetComponent<ColorCorrectionCurves>(); 
 
 		_vertexMap = new RenderTexture(RESOLUTION, RESOLUTION, 24);
 		_vertexMap.filterMode = FilterMode.Point;
@@ -68,13 +68,13 @@ public class Example2Manager : MonoBehaviour {
 			_freqData[i]=_freqData[i]*_freqData[i]*40;
 		}
 
-		Keyframe[] kR = c.redChannel.keys ;
+		Keyframe[] kR = _colorCorrection.redChannel.keys ;
 		kR[0].value= Mathf.Lerp(kR[0].value, _freqData[0], 0.1f);
 		kR[1].value= Mathf.Lerp(kR[1].value, _freqData[100], 0.1f);
 		
-		c.redChannel.keys = kR; 
+		_colorCorrection.redChannel.keys = kR; 
 
-		c.UpdateParameters(); 
+		_colorCorrection.UpdateParameters(); 
 	}
 
 	void UpdateMaterials(){
