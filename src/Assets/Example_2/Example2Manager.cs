@@ -127,8 +127,8 @@ public class Example2Manager : MonoBehaviour {
 	public void Draw(Vector3 pos, float scale){
 		pos/=SCALE;
 
-		pos.x = (pos.x)%1.0f; 
-		pos.y = (pos.y)%1.0f; 
+		pos.x = pos.x%1.0f; 
+		pos.y = pos.y%1.0f; 
 
 		pos.x+=0.5f;
 		pos.y+=0.5f; 

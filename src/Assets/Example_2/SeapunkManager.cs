@@ -148,7 +148,7 @@ public class SeapunkManager : MonoBehaviour {
 		_diamondHolder.transform.Rotate(Vector3.forward*_freqData[115]*5.0f);
 		
 		for(int i=1; i<_diamonds.Length; i++){
-			float v = _freqData[ (int)Mathf.RoundToInt((i/(float)(_diamonds.Length-1)*(_freqData.Length-1)))];
+			float v = _freqData[Mathf.RoundToInt(i/(float)(_diamonds.Length-1)*(_freqData.Length-1))];
 			
 			
 			_diamonds[i].localScale = Vector3.Lerp(_diamonds[i].localScale, Vector3.one*(0.05f+v*0.25f), Time.deltaTime*20); 
