@@ -90,8 +90,8 @@ namespace UnityEngine {
 	}
 
 	public struct Keyframe {
-		public float time, value;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+		public float value;
+		public Keyframe(float time, float value) { this.value = value; }
 	}
 
 	public class AnimationCurve {
